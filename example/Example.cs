@@ -84,7 +84,7 @@ public static class Example {
 		coin.BroadcastMessage("OnTriggerEnter", orb.GetComponent<Collider>());
 		Console.WriteLine($"Coin touched: coins {stats.coins}, coin shown {coin.GetComponent<Renderer>().enabled}");
 
-		orb.BroadcastMessage("OnCollisionEnter", new Collision { contacts = new[] { new ContactPoint { otherCollider = hazard.GetComponent<Collider>(), normal = -Vector3.up } } });
+		orb.BroadcastMessage("OnCollisionEnter", new Collision { contacts = new[] { new ContactPoint { otherCollider = hazard.GetComponent<Collider>(), normal = Vector3.down } } });
 		Console.WriteLine($"Hazard hit: deaths {stats.deaths}, orb shown {orb.GetComponent<Renderer>().enabled}");
 		int frames = 0;
 		for(; !orb.GetComponent<Renderer>().enabled; frames++) Application.Frame();

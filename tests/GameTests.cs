@@ -103,8 +103,8 @@ public class GameTests {
 	public void DeathAndRespawn() {
 		body.velocity = Vector3.up;
 		int effects = Effects();
-		orb.BroadcastMessage("OnCollisionEnter", Hit(Example.hazard, -Vector3.up, 0f));
-		orb.BroadcastMessage("OnCollisionEnter", Hit(Example.hazard, -Vector3.up, 0f));
+		orb.BroadcastMessage("OnCollisionEnter", Hit(Example.hazard, Vector3.down, 0f));
+		orb.BroadcastMessage("OnCollisionEnter", Hit(Example.hazard, Vector3.down, 0f));
 		Assert.False(orb.GetComponent<Renderer>().enabled || orb.GetComponent<Collider>().enabled);
 		Assert.True(body.isKinematic);
 		Assert.Equal((0f, effects + 1, 1), (body.velocity.magnitude, Effects(), stats.deaths));
