@@ -18,7 +18,7 @@ public class TextureGlowCycler : MonoBehaviour {
 		// Phase advances one full gradient cycle every cycleTime seconds; Repeat wraps it into 0
 		// to 1.
 		phase += Time.deltaTime/cycleTime;
-		block.AddColor("_EmissionColor",cycle.Evaluate(Mathf.Repeat(phase,1f)));
+		block.SetColor("_EmissionColor",cycle.Evaluate(Mathf.Repeat(phase,1f)));
 		
 		GetComponent<Renderer>().SetPropertyBlock(block);
 	}

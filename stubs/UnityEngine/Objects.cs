@@ -100,7 +100,7 @@ namespace UnityEngine {
 
 	public class MaterialPropertyBlock {
 		public Dictionary<string, Color> colors = new();
-		public void AddColor(string name, Color value) { colors[name] = value; }
+		public void SetColor(string name, Color value) { colors[name] = value; }
 	}
 
 	public class AudioClip {
