@@ -60,7 +60,7 @@ public static class Example {
 		return g;
 	}
 
-	static void Run(int frames) {
+	public static void Run(int frames) {
 		for(int i = 0; i < frames; i++) Application.Frame();
 	}
 

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Example;
 
 // Counts what the orb is sent.
 class Receiver : MonoBehaviour {
@@ -20,10 +21,6 @@ public class GameTests {
 		Application.levels = new() { Example.Level };
 		Application.LoadLevel(0);
 		Run(1);
-	}
-
-	static void Run(int frames) {
-		for(int i = 0; i < frames; i++) Application.Frame();
 	}
 
 	static Collision Hit(GameObject other, Vector3 normal, float speed) =>
