@@ -70,15 +70,14 @@ public class GameStats : MonoBehaviour {
 	
 	public static string formatTime(float time)
 	{
-		// Although named minutes, the floored value is whole seconds: 3725.37 gives 3725, so hours
-		// is 62 and this is 05.
-		int minutes = Mathf.FloorToInt(time);
-		int hours = minutes / 60;
-		minutes -= hours * 60;
+		// Whole seconds: 3725.37 gives 3725, so minutes is 62 and this is 05.
+		int seconds = Mathf.FloorToInt(time);
+		int minutes = seconds / 60;
+		seconds -= minutes * 60;
 		
 		// Hundredths of a second: 3725.37 shows "Time: 62:05.37".
-		int seconds = (int)((time-Mathf.FloorToInt(time))*100);
+		int hundredths = (int)((time-Mathf.FloorToInt(time))*100);
 		
-		return string.Format("Time: {0}:{1}.{2}", hours, minutes.ToString("D2"), seconds.ToString("D2"));
+		return string.Format("Time: {0}:{1}.{2}", minutes, seconds.ToString("D2"), hundredths.ToString("D2"));
 	}
 }
