@@ -55,15 +55,15 @@ public class OrbControl : MonoBehaviour {
 	
 	// Update is called once per frame
 	void FixedUpdate () {
-		float soft = minSize;
+		float targetSize = minSize;
 		soundCooldown -= Time.deltaTime;
 		
 		// Crossing x = 200 is the finish line: input is ignored and FinishedGame is sent once.
 		if(transform.position.x<200f) {
 		
 		if(Input.GetButton("Fire1")) {
-			soft = maxSize;
-		} else soft = minSize;
+			targetSize = maxSize;
+		} else targetSize = minSize;
 		
 		if(Input.GetButton("Fire2")) {
 			// Rolls about -Z only, so the ball moves along one axis.
@@ -78,7 +78,7 @@ public class OrbControl : MonoBehaviour {
 		
 		// Low damping ratio 0.2 makes the size overshoot, which the sound thresholds and bounce
 		// bonus rely on.
-		Spring(ref size,ref vSize,soft,0.2f,sizeChangeSpeed*Mathf.PI,Time.deltaTime);
+		Spring(ref size,ref vSize,targetSize,0.2f,sizeChangeSpeed*Mathf.PI,Time.deltaTime);
 		
 		// Keeps the scale positive when the spring undershoots.
 		if(size<0.2f) size = 0.2f;
@@ -97,8 +97,8 @@ public class OrbControl : MonoBehaviour {
 		transform.localScale = new Vector3(size,size,size);
 		
 		// Inflated, the ball has more drag: 0.5 linear and 1 angular at size 1, 2 and 4 at size 2.
-		rb.drag = soft*soft*0.5f;
-		rb.angularDrag = soft*soft*1f;
+		rb.drag = targetSize*targetSize*0.5f;
+		rb.angularDrag = targetSize*targetSize*1f;
 	}
 	
 	void OnCollisionEnter(Collision collision) {
